@@ -59,6 +59,7 @@ public class maincontrolgame : MonoBehaviour
 			{
 				DestroyObject(music);
 				music = Instantiate(gMusic[id_music]) as GameObject;
+				music.name = gMusic[id_music].name;
 			}
 		}else
 		{
@@ -395,7 +396,7 @@ public class maincontrolgame : MonoBehaviour
 			if(Global.upgrade_bomb < 3) {Global.upgrade_bomb++;}
 			break;
 		}
-		Global.num_monet -= 0;
+		Global.num_monet -= ShopCost[id];
 		AudioSource.PlayClipAtPoint(Sound[2], Camera.main.transform.position);
 		TextShop[14].GetComponent<TextMeshPro>().text = Global.num_monet.ToString();
 		set_shop_num_item();
@@ -702,7 +703,8 @@ public class maincontrolgame : MonoBehaviour
 						}
 					}
 
-					if(test_but(17)) 
+					// Buy with the bomb selected buys as a second tap on the bomb button does.
+					if(test_but(17) || (shop_select == 17 && test_but(8))) 
 					{
 						if(Global.upgrade_bomb > 2) 
 						{
@@ -728,7 +730,7 @@ public class maincontrolgame : MonoBehaviour
 						set_bomb_upgrade();
 					}
 
-					if(test_but(8)) 
+					if(test_but(8) && shop_select != 17) 
 					{
 						set_item_buy(shop_select);
 					}
