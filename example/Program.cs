@@ -104,7 +104,7 @@ public static class Scene
 		control.ObjPatch = Make("ObjPatch", new string('5', 33), false, true);
 		foreach(GameObject patch in control.ObjPatch)
 		{
-			Make("textlevel", patch, true).GetComponent<TextMeshPro>().text = patch.name.Substring(8);
+			Make("textlevel", patch, true).GetComponent<TextMeshPro>().text = (int.Parse(patch.name.Substring(8)) + 1).ToString();
 			GameObject stars = Make("allstar", patch);
 			for(int s = 1; s <= 3; s++)
 			{

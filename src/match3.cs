@@ -349,7 +349,7 @@ public class match3 : MonoBehaviour
 		}
 		TextInfo[0].GetComponent<TextMeshPro>().text = Global.num_score.ToString();
 		TextInfo[1].GetComponent<TextMeshPro>().text = System.Math.Max(num_target, 0).ToString();
-		TextInfo[2].GetComponent<TextMeshPro>().text = System.Math.Ceiling(limit).ToString();
+		TextInfo[2].GetComponent<TextMeshPro>().text = ((int)System.Math.Ceiling(limit)).ToString();
 		TextInfo[3].GetComponent<TextMeshPro>().text = Global.cat_life.ToString();
 		init_buttonitem();
 	}
