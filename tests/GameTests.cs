@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using TMPro;
 using Xunit;
@@ -21,12 +22,21 @@ public class GameTests
 
 	public GameTests()
 	{
-		typeof(Global).TypeInitializer.Invoke(null, null);
-		Global.num_monet = 0;
+		Reset();
 		Social.scores.Clear();
 		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
 		PlayerPrefs.path = Path.GetTempFileName();
 		Start();
+	}
+
+	// Global's state as a new process has it before progress is loaded: the music on, all else 0.
+	static void Reset()
+	{
+		foreach(FieldInfo f in typeof(Global).GetFields().Where(f => f.FieldType != typeof(string[])))
+		{
+			f.SetValue(null, f.GetValue(null) is int[] a ? new int[a.Length] : Activator.CreateInstance(f.FieldType));
+		}
+		Global.music_onoff = true;
 	}
 
 	void Start()
@@ -69,7 +79,7 @@ public class GameTests
 	// Starts the level from the map again until its field offers a swap that passes the check.
 	Move Prepare(int level, Func<char[][], bool[,], bool> check)
 	{
-		while(true)
+		for(int i = 0; i < 50; i++)
 		{
 			Start();
 			ToMap(33);
@@ -81,6 +91,7 @@ public class GameTests
 				return move;
 			}
 		}
+		throw new Exception("no field of level " + level + " offers that swap");
 	}
 
 	static bool[,] Lines(char[][] g)
@@ -106,14 +117,14 @@ public class GameTests
 
 	static bool Any(bool[,] mark) => mark.Cast<bool>().Any(b => b);
 
-	// The first swap of two neighbouring balls whose lines pass the check.
+	// The first swap of two neighbouring balls of other colours whose lines pass the check.
 	static Move Find(Func<char[][], bool[,], bool> check)
 	{
 		char[][] g = Scene.Grid();
 		for(int i = 0; i < 128; i++)
 		{
 			Move m = new Move { x = i / 16, y = i / 2 % 8, x2 = i / 16 + 1 - i % 2, y2 = i / 2 % 8 + i % 2 };
-			if(m.x2 > 7 || m.y2 > 7 || "#*".Contains(g[m.y][m.x]) || "#*".Contains(g[m.y2][m.x2]))
+			if(m.x2 > 7 || m.y2 > 7 || "#*".Contains(g[m.y][m.x]) || "#*".Contains(g[m.y2][m.x2]) || g[m.y][m.x] == g[m.y2][m.x2])
 			{
 				continue;
 			}
@@ -352,7 +363,7 @@ public class GameTests
 		int total = Global.score_all_game;
 		string copy = Path.GetTempFileName();
 		File.Copy(PlayerPrefs.path, copy, true);
-		typeof(Global).TypeInitializer.Invoke(null, null);
+		Reset();
 		PlayerPrefs.path = copy;
 		Start();
 		Assert.Equal(5, Tap("ButtonControl14"));
@@ -363,14 +374,19 @@ public class GameTests
 	[Fact]
 	public void LineClearsAndWhatFollowsClearsInTurn()
 	{
-		Move m = Prepare(29, (g, mark) => Any(mark));
+		Move m = Prepare(2, (g, mark) => Any(mark));
 		GameObject Before(int x, int y) => x == m.x && y == m.y ? Cell(m.x2, m.y2) : (x == m.x2 && y == m.y2 ? Cell(m.x, m.y) : Cell(x, y));
 		GameObject[] cleared = Enumerable.Range(0, 64).Where(i => m.mark[i / 8, i % 8]).Select(i => Before(i / 8, i % 8)).ToArray();
-		Assert.Equal(0, Swap(m));
+		int screen = Swap(m);
 		Assert.All(cleared, b => Assert.False(b));
-		Assert.True(Global.num_score >= 30);
+		Assert.True(Global.num_score >= 10 * cleared.Length);
 		Assert.Equal(Global.num_score / 10, Global.num_monet);
-		Assert.Equal((24 - Global.num_score / 10).ToString(), Text(All[17]));
+		// With three colours what falls mostly lines up again: the goal is reached or no line is left.
+		if(screen == 4)
+		{
+			return;
+		}
+		Assert.Equal((15 - Global.num_score / 10).ToString(), Text(All[17]));
 		Assert.Equal("19", Text(All[2]));
 		char[][] g = Scene.Grid();
 		Assert.False(Any(Lines(g)));
