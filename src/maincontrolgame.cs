@@ -58,12 +58,12 @@ public class maincontrolgame : MonoBehaviour
 			if(music.name != gMusic[id_music].name)
 			{
 				DestroyObject(music);
-				music = Instantiate(gMusic[id_music]) as GameObject;
+				music = Instantiate(gMusic[id_music]);
 				music.name = gMusic[id_music].name;
 			}
 		}else
 		{
-			music = Instantiate(gMusic[id_music]) as GameObject;
+			music = Instantiate(gMusic[id_music]);
 			// Instantiate gives the clone a name ending in "(Clone)", so the prefab's name is
 			// copied back so that the name comparison in the branch above matches on later calls.
 			music.name = gMusic[id_music].name;
