@@ -1017,7 +1017,7 @@ public class maincontrolgame : MonoBehaviour
 					}
 				}
                 break;
-			case 8: // сookie
+			case 8: // cookie
 				if(typeGames[8].gameObject.activeSelf == false) 
 				{
 					set_game(0,8);
